@@ -316,7 +316,7 @@ namespace WebApi
             // Rights are requested by name; the list goes out as one "name=" pair per entry.
             var rights = new List<string> { "hasGrpTabMail", "hasGrpNewMail", "hasArchive", "hasEncryption", "hasSigning", "hasSpamReport", "hasInfoReport", "hasReportRequest", "hasBlacklist", "hasWhitelist", "hasSendToArchive" };
             m_Params["name"] = rights;
-            var data = doAction<GetUserRights>(API_GETRIGHTS) as GetUserRightsResponse;
+            var data = doAction<GetUserRights.GetUserRights>(API_GETRIGHTS) as GetUserRightsResponse;
             return data;
         }
         /// <summary>

@@ -1,0 +1,25 @@
+namespace WebApi
+{
+    /// <summary>
+    /// Data for the web api calls: where the back end is and who logs in
+    /// </summary>
+    public class ApiData
+    {
+        /// <summary>
+        /// Base Url of the web api
+        /// </summary>
+        public string Url { get; set; }
+        /// <summary>
+        /// Name of the user to log in
+        /// </summary>
+        public string Username { get; set; }
+        /// <summary>
+        /// Password of the user to log in
+        /// </summary>
+        public string Password { get; set; }
+        /// <summary>
+        /// Timeout for the Web Requests in milliseconds
+        /// </summary>
+        public int Timeout { get; set; }
+    }
+}
