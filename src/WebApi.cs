@@ -471,6 +471,11 @@ namespace WebApi
             logger.Debug("API Request: {0} with Params: {1} took: {2:#,0} ms", url, logparams, timeSpan.TotalMilliseconds);
             // Null comes back when the handler returned null and no WebException was caught.
             httpResponse = GetResponse(httpWebResponse, exception, timeSpan);
+            if (httpWebResponse != null)
+            {
+                // Closing the reply frees its connection for the next request.
+                httpWebResponse.Close();
+            }
             if (httpResponse != null)
             {
                 logger.Debug("API Request Data: {0}", httpResponse.ToString());
