@@ -6,6 +6,14 @@ namespace WebApi
     public class ApiData
     {
         /// <summary>
+        /// Timeout starts at 100 seconds, the default of HttpWebRequest; 0 would end every request
+        /// at once.
+        /// </summary>
+        public ApiData()
+        {
+            Timeout = 100000;
+        }
+        /// <summary>
         /// Base Url of the web api
         /// </summary>
         public string Url { get; set; }
