@@ -1,7 +1,6 @@
 // Stand-in for the product's back end, which can't be had here: the shape of its data file.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using WebApi.GetUserRights;
 
@@ -67,6 +66,10 @@ namespace Backend
 
     public class Mail
     {
+        public Mail()
+        {
+            attachments = new List<MailAttachment>();
+        }
         public string id { get; set; }
         public int year { get; set; }
         /// <summary>
@@ -103,7 +106,7 @@ namespace Backend
             mime.AppendFormat("MIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"{0}\"\r\n\r\n", boundary);
             AppendPart(mime, boundary, "text/plain; charset=utf-8\r\n", text);
             AppendPart(mime, boundary, "text/html; charset=utf-8\r\n", html);
-            foreach (MailAttachment attachment in attachments ?? Enumerable.Empty<MailAttachment>())
+            foreach (MailAttachment attachment in attachments)
             {
                 AppendPart(mime, boundary, string.Format("{0}; name=\"{1}\"\r\nContent-Disposition: attachment; filename=\"{1}\"\r\nContent-Transfer-Encoding: base64\r\n", attachment.mimetype, attachment.filename),
                     Convert.ToBase64String(Convert.FromBase64String(attachment.content), Base64FormattingOptions.InsertLineBreaks));

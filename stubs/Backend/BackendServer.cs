@@ -203,7 +203,7 @@ namespace Backend
             IEnumerable<MailHeader> hits = user.mails
                 .Where(m => m.year == year && Contains(m.from, form["from"]) && Contains(m.to, form["to"])
                     && Contains(m.subject, form["subject"]) && Contains(m.text, form["body"])
-                    && (form["attachment"] == null || (m.attachments ?? new List<MailAttachment>()).Any(a => Contains(a.filename, form["attachment"])))
+                    && (form["attachment"] == null || m.attachments.Any(a => Contains(a.filename, form["attachment"])))
                     && (direction == null || string.Equals(direction, "both", StringComparison.OrdinalIgnoreCase) || string.Equals(direction, m.direction, StringComparison.OrdinalIgnoreCase)))
                 .Select(m => new MailHeader { id = m.id, from = m.from, to = m.to, subject = m.subject, date = m.date });
             if (int.TryParse(form["limit"], out limit))
@@ -279,7 +279,7 @@ namespace Backend
             Mail mail = FindMail(user, form, "id", reply);
             if (mail == null)
                 return reply;
-            MailAttachment attachment = (mail.attachments ?? new List<MailAttachment>()).Find(a => a.filename == form["name"]);
+            MailAttachment attachment = mail.attachments.Find(a => a.filename == form["name"]);
             if (attachment == null)
                 return Fail(reply, ERROR_UNKNOWN, "Unknown attachment " + form["name"]);
             reply.getAttachmentResponse.result = new WebApi.Archive.Attachment.Result { data = attachment.content, mimetype = attachment.mimetype, filename = attachment.filename };
