@@ -365,8 +365,9 @@ namespace WebApi
         /// </summary>
         /// <typeparam name="T">API Get Function, i.e.: WebApi.GetYears.GetYears, WebApi.Archive.Search.Search</typeparam>
         /// <param name="fnName">The function for the Request, i.e. GetYears, Search</param>
+        /// <param name="loginAgain">false on the repeated call, so a second 401/403 is returned instead of logging in again</param>
         /// <returns>JSon object, after being deserialized</returns>
-        private Base.Response doAction<T>(string fnName) where T : new()
+        private Base.Response doAction<T>(string fnName, bool loginAgain = true) where T : new()
         {
             Base.Response response;
             T data = new T();
@@ -406,19 +407,19 @@ namespace WebApi
             {
                 //HTTP_UNAUTHORIZED = 401
                 //HTTP_FORBIDDEN = 403
-                if (fnName != API_LOGIN)
+                if (fnName != API_LOGIN && loginAgain)
                 {
                     // Login clears and refills the shared m_Params. The current call's parameters
                     // are therefore copied first and restored with the new token before the call
-                    // is repeated. Login itself is excluded so rejected credentials do not trigger
-                    // another login here.
+                    // is repeated once. Login itself and the repeated call are excluded so rejected
+                    // credentials or a missing right do not trigger another login here.
                     var saveParams = new Dictionary<string, object>(m_Params);
                     Logger.Error("Web API WebApiHandler:  API call {0}: failed{1}", fnName, httpResponse.ToString());
                     this.Login();
                     saveParams["token"] = m_Token;
 
                     m_Params = new Dictionary<string, object>(saveParams);
-                    return this.doAction<T>(fnName);
+                    return this.doAction<T>(fnName, false);
                 }
             }
             // Each path that ends here attaches the raw HTTP reply, including non-200 statuses and
@@ -629,8 +630,8 @@ namespace WebApi
             if (!string.IsNullOrEmpty(optionalParams.subject)) dictParams["subject"] = optionalParams.subject;
             if (!string.IsNullOrEmpty(optionalParams.body)) dictParams["body"] = optionalParams.body;
             if (!string.IsNullOrEmpty(optionalParams.attachmentName)) dictParams["attachment"] = optionalParams.attachmentName;
-            // Direction is checked ignoring case. Any other non-empty value is replaced with
-            // "both", and an empty one sends nothing.
+            // Direction is checked ignoring case and sent in lower case. Any other non-empty value
+            // is replaced with "both", and an empty one sends nothing.
             if (!string.IsNullOrEmpty(optionalParams.direction))
             {
                 /**
@@ -638,7 +639,7 @@ namespace WebApi
                  */
                 if (optionalParams.direction.ToLower() == "in" || optionalParams.direction.ToLower() == "out" || optionalParams.direction.ToLower() == "both")
                 {
-                    dictParams["direction"] = optionalParams.direction;
+                    dictParams["direction"] = optionalParams.direction.ToLower();
                 }
                 else
                 {

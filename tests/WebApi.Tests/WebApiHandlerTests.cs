@@ -87,6 +87,9 @@ namespace WebApi.Tests
 
             Assert.Contains(m_Log.Logs, line => line.Contains("API call archive/GetYears: failed") && line.Contains("Unauthorized"));
             Assert.Equal(new[] { 2024, 2025 }, years.result.year);
+
+            var refused = Handler("alice", "wrong").GetYears();
+            Assert.Equal(HttpStatusCode.Unauthorized, refused.response.StatusCode);
         }
 
         [Fact]
