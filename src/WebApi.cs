@@ -635,7 +635,7 @@ namespace WebApi
             if (!string.IsNullOrEmpty(optionalParams.direction))
             {
                 /**
-                 * Die Direction wird im AddIn gesetzt, daher hier die einfache Prfung mglich
+                 * Die Direction wird im AddIn gesetzt, daher hier die einfache Prüfung möglich
                  */
                 if (optionalParams.direction.ToLower() == "in" || optionalParams.direction.ToLower() == "out" || optionalParams.direction.ToLower() == "both")
                 {
