@@ -363,7 +363,7 @@ namespace WebApi
         /// <summary>
         /// Template function for HttpRequest and JSon deserialisation
         /// </summary>
-        /// <typeparam name="T">API Get Function, i.e.: WebApi.GetYears.GetYears, WebApi.Archive.Search.Search</typeparam>
+        /// <typeparam name="T">API Get Function, i.e.: WebApi.Archive.Years.GetYears, WebApi.Archive.Search.SearchList</typeparam>
         /// <param name="fnName">The function for the Request, i.e. GetYears, Search</param>
         /// <param name="loginAgain">false on the repeated call, so a second 401/403 is returned instead of logging in again</param>
         /// <returns>JSon object, after being deserialized</returns>
@@ -375,8 +375,8 @@ namespace WebApi
             // paths still return a typed, non-null response whose status and error keep their
             // defaults.
             response = Util.GetFirstProperty<Base.Response>(data);
-            var responseurl = CreateUrl(ApiData.Url, fnName);
-            var httpResponse = DoRequest(responseurl, m_Params, Handler, Logger);
+            var requestUrl = CreateUrl(ApiData.Url, fnName);
+            var httpResponse = DoRequest(requestUrl, m_Params, Handler, Logger);
             // Status is Success whenever a reply arrived, including HTTP error replies, because
             // the handler returns those instead of throwing. StatusCode then tells whether it was
             // a 200.
