@@ -418,7 +418,7 @@ namespace WebApi
                     this.Login();
                     saveParams["token"] = m_Token;
 
-                    m_Params = new Dictionary<string, object>(saveParams);
+                    m_Params = saveParams;
                     return this.doAction<T>(fnName, false);
                 }
             }
